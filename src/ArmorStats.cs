@@ -28,15 +28,14 @@ public class ArmorStats : ScriptableObject
 
     }
     /// <summary>
-    /// Integer division runs before the value is converted to float, so 57 gives 5 and not 5.7, and
-    /// any roll below 10 gives 0. The item parameter is not used. This changes the asset's stored
-    /// field, so the result is shared by everything that uses the asset.
+    /// Each roll is divided by 10, so 57 gives 5.7. The item parameter is not used. This changes the
+    /// asset's stored field, so the result is shared by everything that uses the asset.
     /// </summary>
     public ArmorStats.ArmorStat SetArmorStat(Item item, int randomHealth, int randomDef, int randomMovement)
     {
-        armorStat.maxHealth = randomHealth / 10;
-        armorStat.def = randomDef / 10;
-        armorStat.movementSpeed = randomMovement / 10;
+        armorStat.maxHealth = randomHealth / 10f;
+        armorStat.def = randomDef / 10f;
+        armorStat.movementSpeed = randomMovement / 10f;
         armorStat.tooltip = armorStat.SetToolTip();
         armorStat.isSet = true;
 

@@ -28,7 +28,7 @@ public class ArtifactStats : ScriptableObject
             }
             else if (maxHealth < 0) 
             {
-                tlp +="-"+ maxHealth.ToString() + " hp\n";
+                tlp += maxHealth.ToString() + " hp\n";
             }
             if (def > 0)
             {
@@ -36,7 +36,7 @@ public class ArtifactStats : ScriptableObject
             }
             else if (def < 0)
             {
-                tlp += "-" + def.ToString() + " def\n";
+                tlp += def.ToString() + " def\n";
             }
             if (damageBuff > 0)
             {
@@ -44,7 +44,7 @@ public class ArtifactStats : ScriptableObject
             }
             else if (damageBuff < 0)
             {
-                tlp += "-" + damageBuff.ToString() + " atk%\n";
+                tlp += damageBuff.ToString() + " atk%\n";
             }
             if (maxMana > 0)
             {
@@ -52,7 +52,7 @@ public class ArtifactStats : ScriptableObject
             }
             else if (maxMana < 0)
             {
-                tlp += "-" + maxMana.ToString() + " maxMana\n";
+                tlp += maxMana.ToString() + " maxMana\n";
             }
             if (manaRegen > 0)
             {
@@ -60,7 +60,7 @@ public class ArtifactStats : ScriptableObject
             }
             else if (manaRegen < 0)
             {
-                tlp += "-" + manaRegen.ToString() + " manaRegen\n";
+                tlp += manaRegen.ToString() + " manaRegen\n";
             }
             // Cooldown reduction and movement speed are multipliers, so 1 is the neutral value
             // here rather than 0.

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the game through the example's host as a player would. The engine's state is static, so
+/// the tests run one at a time, each seeded and with a save folder of its own.
+/// </summary>
+public static class Play
+{
+    public static Host Start(int seed = 1)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "dungeon-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        Host host = new Host(folder);
+        UnityEngine.Random.InitState(seed);
+        return host;
+    }
+
+    /// <summary>Play, the sword, Start: the player stands in the spawn room of a new dungeon.</summary>
+    public static Host Begin(int seed = 1)
+    {
+        Host host = Start(seed);
+        host.Run("click Play");
+        host.Run("click Weapon 2");
+        host.Run("click Start");
+        return host;
+    }
+
+    public static GameObject Player => GameObject.FindGameObjectWithTag("Player");
+    public static DefensiveStats Health => Player.GetComponent<DefensiveStats>();
+    public static List<RoomData> Rooms => RoomGenerator.Instance.rooms;
+    public static RoomData Room(RoomType type) => Rooms.First(room => room.roomType == type);
+    public static Vector2 Centre(RoomData room) => new Vector2(room.lin * 20 + 8, room.col * 14 + 5);
+    public static List<EnemyScript> Enemies => Engine.SceneObjects.Select(thing => thing.GetComponent<EnemyScript>()).Where(enemy => enemy != null).ToList();
+    public static List<WorldItem> WorldItems => Engine.SceneObjects.Select(thing => thing.GetComponent<WorldItem>()).Where(item => item != null).ToList();
+    public static string Slot(string name) => InventoryManager.Instance.Get(name) is InventorySlot slot && slot.transform.childCount > 0 ? slot.transform.GetChild(0).GetComponent<InventoryItem>().item.name : null;
+
+    /// <summary>Walks through the doors, room by room, to the centre of the target room.</summary>
+    public static void GoTo(Host host, RoomData target)
+    {
+        RoomData start = Rooms.First(room => Vector2.Distance(Centre(room), Player.transform.position) < 9);
+        Dictionary<RoomData, RoomData> cameFrom = new Dictionary<RoomData, RoomData> { [start] = null };
+        Queue<RoomData> queue = new Queue<RoomData>(new[] { start });
+        while (queue.Count > 0)
+        {
+            RoomData room = queue.Dequeue();
+            foreach (Room side in room.d)
+            {
+                int lin = room.lin + (side == global::Room.Right ? 1 : side == global::Room.Left ? -1 : 0);
+                int col = room.col + (side == global::Room.Up ? 1 : side == global::Room.Down ? -1 : 0);
+                RoomData next = Rooms.First(other => other.lin == lin && other.col == col);
+                if (cameFrom.TryAdd(next, room))
+                {
+                    queue.Enqueue(next);
+                }
+            }
+        }
+        List<RoomData> path = new List<RoomData>();
+        for (RoomData room = target; room != start; room = cameFrom[room])
+        {
+            path.Insert(0, room);
+        }
+        foreach (RoomData room in path)
+        {
+            WalkTo(host, Centre(room));
+        }
+    }
+
+    /// <summary>Holds the arrow keys that lead to the point, across first, until the player is there.</summary>
+    public static void WalkTo(Host host, Vector2 point)
+    {
+        for (int step = 0; step < 200; step++)
+        {
+            Vector2 delta = point - (Vector2)Player.transform.position;
+            if (Math.Abs(delta.x) >= 0.05f)
+            {
+                host.Run($"hold {(delta.x > 0 ? "D" : "A")} {Math.Clamp((int)Math.Round(Math.Abs(delta.x) / 0.1f), 1, 50)}");
+            }
+            else if (Math.Abs(delta.y) >= 0.05f)
+            {
+                host.Run($"hold {(delta.y > 0 ? "W" : "S")} {Math.Clamp((int)Math.Round(Math.Abs(delta.y) / 0.1f), 1, 50)}");
+            }
+            else
+            {
+                return;
+            }
+        }
+    }
+
+    /// <summary>Turns to the nearest enemy, closing in first if it is far, and swings at it.</summary>
+    public static void Strike(Host host)
+    {
+        if (((GameObject)XPManager.Instance.Get("LevelUpUI")).activeSelf)
+        {
+            host.Run("click Take");
+        }
+        EnemyScript enemy = Enemies.OrderBy(other => Vector2.Distance(other.transform.position, Player.transform.position)).FirstOrDefault();
+        if (enemy == null)
+        {
+            host.Run("wait 5");
+            return;
+        }
+        Vector2 delta = enemy.transform.position - Player.transform.position;
+        string key = Math.Abs(delta.x) > Math.Abs(delta.y) ? (delta.x > 0 ? "D" : "A") : (delta.y > 0 ? "W" : "S");
+        host.Run(delta.magnitude > 1.2f ? $"hold {key} 3" : $"press {key}");
+        if (delta.magnitude <= 1.2f)
+        {
+            host.Run("press Mouse0");
+            host.Run("wait 15");
+        }
+    }
+
+    /// <summary>Fights until the room is cleared.</summary>
+    public static void Clear(Host host, RoomData room)
+    {
+        for (int i = 0; i < 500 && !room.isCleared; i++)
+        {
+            Strike(host);
+        }
+        Assert.True(room.isCleared, host.Run("look"));
+    }
+}

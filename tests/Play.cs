@@ -13,9 +13,9 @@ using Xunit;
 /// </summary>
 public static class Play
 {
-    public static Host Start(int seed = 1)
+    public static Host Start(int seed = 1, string folder = null)
     {
-        string folder = Path.Combine(Path.GetTempPath(), "dungeon-test-" + Guid.NewGuid().ToString("N"));
+        folder ??= Path.Combine(Path.GetTempPath(), "dungeon-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         Host host = new Host(folder);
         UnityEngine.Random.InitState(seed);
@@ -93,36 +93,57 @@ public static class Play
         }
     }
 
-    /// <summary>Turns to the nearest enemy, closing in first if it is far, and swings at it.</summary>
-    public static void Strike(Host host)
+    /// <summary>Turns to the nearest enemy and swings at it once it is close; false while closing in.</summary>
+    public static bool Strike(Host host)
     {
-        if (((GameObject)XPManager.Instance.Get("LevelUpUI")).activeSelf)
-        {
-            host.Run("click Take");
-        }
         EnemyScript enemy = Enemies.OrderBy(other => Vector2.Distance(other.transform.position, Player.transform.position)).FirstOrDefault();
         if (enemy == null)
         {
             host.Run("wait 5");
-            return;
+            return false;
         }
         Vector2 delta = enemy.transform.position - Player.transform.position;
         string key = Math.Abs(delta.x) > Math.Abs(delta.y) ? (delta.x > 0 ? "D" : "A") : (delta.y > 0 ? "W" : "S");
-        host.Run(delta.magnitude > 1.2f ? $"hold {key} 3" : $"press {key}");
-        if (delta.magnitude <= 1.2f)
+        if (delta.magnitude > 1.2f)
         {
-            host.Run("press Mouse0");
-            host.Run("wait 15");
+            host.Run($"hold {key} 3");
+            return false;
         }
+        host.Run("press " + key);
+        host.Run("press Mouse0");
+        return true;
     }
 
-    /// <summary>Fights until the room is cleared.</summary>
+    public static bool LevelUpShown => ((GameObject)XPManager.Instance.Get("LevelUpUI")).activeSelf;
+
+    /// <summary>Fights until the room is cleared, taking each ability offered.</summary>
     public static void Clear(Host host, RoomData room)
     {
         for (int i = 0; i < 500 && !room.isCleared; i++)
         {
-            Strike(host);
+            if (LevelUpShown)
+            {
+                host.Run("click Take");
+            }
+            if (Strike(host))
+            {
+                host.Run("wait 15");
+            }
         }
-        Assert.True(room.isCleared, host.Run("look"));
+        Assert.True(room.isCleared);
+    }
+
+    /// <summary>Fights in a regular room until the first level-up is offered.</summary>
+    public static void FightToLevelUp(Host host)
+    {
+        GoTo(host, Room(RoomType.Regular));
+        for (int i = 0; i < 500 && !LevelUpShown; i++)
+        {
+            if (Strike(host))
+            {
+                host.Run("wait 15");
+            }
+        }
+        Assert.True(LevelUpShown);
     }
 }

@@ -1,0 +1,52 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests
+{
+    [Fact]
+    public void LoadingBringsBackThePlayerAsSaved()
+    {
+        Host host = Play.Begin();
+        host.Run("hold D 20");
+        host.Run("press KeypadDivide");
+        Vector2 saved = Play.Player.transform.position;
+        Play.GoTo(host, Play.Room(RoomType.Regular));
+        while (Play.Health.GetHealth() == 100)
+        {
+            host.Run("wait 1");
+        }
+
+        host.Run("press KeypadMultiply");
+        Assert.True(saved == Play.Player.transform.position);
+        Assert.Equal(100, Play.Health.GetHealth());
+        Assert.Equal(100, Play.Player.GetComponent<PlayerManaStats>().GetMana());
+    }
+
+    [Fact]
+    public void AGameStartedWithASaveLoadsIt()
+    {
+        Host host = Play.Begin();
+        host.Run("hold W 20");
+        host.Run("press KeypadDivide");
+        Vector2 saved = Play.Player.transform.position;
+
+        host = Play.Start(2, Application.persistentDataPath);
+        host.Run("click Play");
+        Assert.True(saved == Play.Player.transform.position);
+        Assert.Equal(8, Play.Rooms.Count);
+    }
+
+    [Fact]
+    public void ABrokenSaveCountsAsNone()
+    {
+        Host host = Play.Begin();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "gamesave.dat"), "{ not json");
+        host.Run("hold D 20");
+        host.Run("wait 1");
+        Vector2 position = Play.Player.transform.position;
+        host.Run("press KeypadMultiply");
+        Assert.True(position == Play.Player.transform.position);
+        Assert.Equal(8, Play.Rooms.Count);
+    }
+}

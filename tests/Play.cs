@@ -39,7 +39,6 @@ public static class Play
     public static Vector2 Centre(RoomData room) => new Vector2(room.lin * 20 + 8, room.col * 14 + 5);
     public static List<EnemyScript> Enemies => Engine.SceneObjects.Select(thing => thing.GetComponent<EnemyScript>()).Where(enemy => enemy != null).ToList();
     public static List<WorldItem> WorldItems => Engine.SceneObjects.Select(thing => thing.GetComponent<WorldItem>()).Where(item => item != null).ToList();
-    public static string Slot(string name) => InventoryManager.Instance.Get(name) is InventorySlot slot && slot.transform.childCount > 0 ? slot.transform.GetChild(0).GetComponent<InventoryItem>().item.name : null;
 
     /// <summary>Walks through the doors, room by room, to the centre of the target room.</summary>
     public static void GoTo(Host host, RoomData target)

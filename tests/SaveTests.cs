@@ -49,4 +49,28 @@ public class SaveTests
         Assert.True(position == Play.Player.transform.position);
         Assert.Equal(8, Play.Rooms.Count);
     }
+
+    [Fact]
+    public void LoadingBringsBackTheItemsInTheirSlots()
+    {
+        Host host = Play.Begin();
+        host.Run("press Tab");
+        foreach (Item item in new[] { host.assets.chainmail, host.assets.tank, host.assets.bow })
+        {
+            InventoryManager.Instance.AddItem(item);
+        }
+        host.Run("drag inventory0 armour");
+        host.Run("drag inventory1 artefact");
+        host.Run("press Tab");
+        host.Run("press KeypadDivide");
+        host.Run("press Tab");
+        host.Run("drag armour trash");
+        host.Run("drag inventory2 inventory5");
+
+        host.Run("press KeypadMultiply");
+        InventoryManager inventory = InventoryManager.Instance;
+        Assert.Equal(("Chainmail", "Tank", "Sword"), (inventory.GetArmourSlotItem().name, inventory.GetArtefactSlotItem().name, inventory.GetWeaponSlotsItem()[0].name));
+        Assert.Equal("Bow", inventory.GetInventorySlotsItem()[2].name);
+        Assert.Null(inventory.GetInventorySlotsItem()[5]);
+    }
 }

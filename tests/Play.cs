@@ -40,8 +40,11 @@ public static class Play
     public static List<EnemyScript> Enemies => Engine.SceneObjects.Select(thing => thing.GetComponent<EnemyScript>()).Where(enemy => enemy != null).ToList();
     public static List<WorldItem> WorldItems => Engine.SceneObjects.Select(thing => thing.GetComponent<WorldItem>()).Where(item => item != null).ToList();
 
-    /// <summary>Walks through the doors, room by room, to the centre of the target room.</summary>
-    public static void GoTo(Host host, RoomData target)
+    /// <summary>
+    /// Walks through the doors, room by room, to the centre of the target room; with fight, clears
+    /// each room on the way that fills with enemies and picks up its medkit.
+    /// </summary>
+    public static void GoTo(Host host, RoomData target, bool fight = false)
     {
         RoomData start = Rooms.First(room => Vector2.Distance(Centre(room), Player.transform.position) < 9);
         Dictionary<RoomData, RoomData> cameFrom = new Dictionary<RoomData, RoomData> { [start] = null };
@@ -68,27 +71,32 @@ public static class Play
         foreach (RoomData room in path)
         {
             WalkTo(host, Centre(room));
+            if (fight && room != target && room.roomType == RoomType.Regular && !room.isCleared)
+            {
+                Clear(host, room);
+                WalkTo(host, WorldItems.First().transform.position);
+            }
         }
     }
 
-    /// <summary>Holds the arrow keys that lead to the point, across first, until the player is there.</summary>
+    /// <summary>Holds, for up to max frames, the arrow key that leads to the point, across first; false once there.</summary>
+    public static bool Step(Host host, Vector2 point, int max = 50)
+    {
+        Vector2 delta = point - (Vector2)Player.transform.position;
+        bool across = Math.Abs(delta.x) >= 0.05f;
+        if (!across && Math.Abs(delta.y) < 0.05f)
+        {
+            return false;
+        }
+        string key = across ? (delta.x > 0 ? "D" : "A") : (delta.y > 0 ? "W" : "S");
+        host.Run($"hold {key} {Math.Clamp((int)Math.Round(Math.Abs(across ? delta.x : delta.y) / 0.1f), 1, max)}");
+        return true;
+    }
+
     public static void WalkTo(Host host, Vector2 point)
     {
-        for (int step = 0; step < 200; step++)
+        for (int i = 0; i < 200 && Step(host, point); i++)
         {
-            Vector2 delta = point - (Vector2)Player.transform.position;
-            if (Math.Abs(delta.x) >= 0.05f)
-            {
-                host.Run($"hold {(delta.x > 0 ? "D" : "A")} {Math.Clamp((int)Math.Round(Math.Abs(delta.x) / 0.1f), 1, 50)}");
-            }
-            else if (Math.Abs(delta.y) >= 0.05f)
-            {
-                host.Run($"hold {(delta.y > 0 ? "W" : "S")} {Math.Clamp((int)Math.Round(Math.Abs(delta.y) / 0.1f), 1, 50)}");
-            }
-            else
-            {
-                return;
-            }
         }
     }
 
@@ -102,32 +110,41 @@ public static class Play
             return false;
         }
         Vector2 delta = enemy.transform.position - Player.transform.position;
-        string key = Math.Abs(delta.x) > Math.Abs(delta.y) ? (delta.x > 0 ? "D" : "A") : (delta.y > 0 ? "W" : "S");
         if (delta.magnitude > 1.2f)
         {
-            host.Run($"hold {key} 3");
+            Step(host, enemy.transform.position, 3);
             return false;
         }
-        host.Run("press " + key);
+        host.Run("press " + (Math.Abs(delta.x) > Math.Abs(delta.y) ? (delta.x > 0 ? "D" : "A") : (delta.y > 0 ? "W" : "S")));
         host.Run("press Mouse0");
         return true;
     }
 
     public static bool LevelUpShown => ((GameObject)XPManager.Instance.Get("LevelUpUI")).activeSelf;
 
+    /// <summary>Takes the ability on offer, if there is one, then strikes.</summary>
+    public static bool Fight(Host host)
+    {
+        if (LevelUpShown)
+        {
+            host.Run("click Take");
+        }
+        return Strike(host);
+    }
+
     /// <summary>Fights until the room is cleared, taking each ability offered.</summary>
     public static void Clear(Host host, RoomData room)
     {
         for (int i = 0; i < 500 && !room.isCleared; i++)
         {
-            if (LevelUpShown)
-            {
-                host.Run("click Take");
-            }
-            if (Strike(host))
+            if (Fight(host))
             {
                 host.Run("wait 15");
             }
+        }
+        if (LevelUpShown)
+        {
+            host.Run("click Take");
         }
         Assert.True(room.isCleared);
     }

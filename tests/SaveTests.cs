@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,18 +24,23 @@ public class SaveTests
         Assert.Equal(100, Play.Player.GetComponent<PlayerManaStats>().GetMana());
     }
 
+    private static string Layout => string.Join("; ", Play.Rooms.Select(room => $"{room.index} {room.roomType} {room.lin},{room.col} {string.Join(",", room.d)} {room.isCleared}"));
+
     [Fact]
-    public void AGameStartedWithASaveLoadsIt()
+    public void AGameStartedWithASaveLoadsThePlayerAndTheRooms()
     {
         Host host = Play.Begin();
-        host.Run("hold W 20");
+        Play.GoTo(host, Play.Room(RoomType.Treasure));
         host.Run("press KeypadDivide");
         Vector2 saved = Play.Player.transform.position;
+        string layout = Layout;
+        Assert.True(Play.Room(RoomType.Treasure).isCleared);
 
         host = Play.Start(2, Application.persistentDataPath);
         host.Run("click Play");
         Assert.True(saved == Play.Player.transform.position);
-        Assert.Equal(8, Play.Rooms.Count);
+        Assert.Equal(layout, Layout);
+        Assert.Equal(8, GameObject.Find("Rooms").GetComponentsInChildren<RoomScript>().Length);
     }
 
     [Fact]

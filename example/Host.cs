@@ -143,12 +143,12 @@ public class Host
                 case "look":
                     return Screen(true);
                 default:
-                    return "unknown command: " + words[0] + "\n" + Usage;
+                    return "unknown command: " + words[0] + "\n" + Usage + "\n";
             }
         }
         catch (Exception e) when (e is InvalidOperationException || e is FormatException || e is IndexOutOfRangeException)
         {
-            return e.Message + "\n" + Usage;
+            return e.Message + "\n" + Usage + "\n";
         }
         return Screen(false);
     }

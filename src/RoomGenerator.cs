@@ -194,6 +194,7 @@ public class RoomGenerator : MonoBehaviour
     {
         int width = roomArea.size.x;
         int height = roomArea.size.y;
+        Vector3Int corner = Corner(room);
         for (int x = 0; x < width; x++)
         {
             for (int y = 0; y < height; y++)
@@ -201,7 +202,6 @@ public class RoomGenerator : MonoBehaviour
                 bool border = x == 0 || y == 0 || x == width - 1 || y == height - 1;
                 if (border && IsDoorGap(room, x, y) == doorGaps)
                 {
-                    Vector3Int corner = Corner(room);
                     tilemap.SetTile(new Vector3Int(corner.x + x, corner.y + y), wallTile);
                 }
             }

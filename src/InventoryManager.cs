@@ -82,10 +82,7 @@ public class InventoryManager : MonoBehaviour
     public void SetArmorStats(Item item, int sign)
     {
         ArmorStats.ArmorStat stats = item.armorStats.GetArmorStat();
-        DefensiveStats defensiveStats = player.GetComponent<DefensiveStats>();
-        defensiveStats.SetHealth(defensiveStats.GetMaxHealth() + sign * stats.maxHealth, false);
-        defensiveStats.setDef(defensiveStats.GetDef() + sign * stats.def);
-        player.GetComponent<MovementScript>().ChangeSpeedMultiplier(stats.movementSpeed, sign);
+        SetSharedStats(stats.maxHealth, stats.def, stats.movementSpeed, sign);
     }
 
     /// <summary>
@@ -94,15 +91,23 @@ public class InventoryManager : MonoBehaviour
     public void SetArtifactStats(Item item, int sign)
     {
         ArtifactStats.ArtifactStat stats = item.artifactStats.GetArtifactStat(item.artifactCategory);
-        DefensiveStats defensiveStats = player.GetComponent<DefensiveStats>();
+        SetSharedStats(stats.maxHealth, stats.def, stats.movementSpeed, sign);
         PlayerManaStats playerManaStats = player.GetComponent<PlayerManaStats>();
-        defensiveStats.SetHealth(defensiveStats.GetMaxHealth() + sign * stats.maxHealth, false);
-        defensiveStats.setDef(defensiveStats.GetDef() + sign * stats.def);
         player.GetComponent<OffensiveStats>().ChangeDamageBuff(sign * stats.damageBuff);
         playerManaStats.SetMana(playerManaStats.GetMaxMana() + sign * stats.maxMana, false);
         playerManaStats.SetManaRegen(playerManaStats.GetManaRegen() + sign * stats.manaRegen);
-        player.GetComponent<MovementScript>().ChangeSpeedMultiplier(stats.movementSpeed, sign);
         player.GetComponent<AbilityUse>().ChangeCooldownMultiplier(stats.cooldownReduction, sign);
+    }
+
+    /// <summary>
+    /// The stats that armor and artifacts both carry: max health (no fill), def and movement speed.
+    /// </summary>
+    private void SetSharedStats(float maxHealth, float def, float movementSpeed, int sign)
+    {
+        DefensiveStats defensiveStats = player.GetComponent<DefensiveStats>();
+        defensiveStats.SetHealth(defensiveStats.GetMaxHealth() + sign * maxHealth, false);
+        defensiveStats.setDef(defensiveStats.GetDef() + sign * def);
+        player.GetComponent<MovementScript>().ChangeSpeedMultiplier(movementSpeed, sign);
     }
 
     public InventorySlot GetInventorySlot(int index)

@@ -202,9 +202,18 @@ public class InventoryManager : MonoBehaviour
 
     /// <summary>
     /// Every slot is empty at once: the items are taken off now and destroyed at the end of the frame.
+    /// Worn armor and artifacts take their stats off the player, as a drag out of their slots does.
     /// </summary>
     public void ClearAllSlots()
     {
+        if (GetArmourSlotItem() != null)
+        {
+            SetArmorStats(GetArmourSlotItem(), -1);
+        }
+        if (GetArtefactSlotItem() != null)
+        {
+            SetArtifactStats(GetArtefactSlotItem(), -1);
+        }
         List<InventorySlot> slots = new List<InventorySlot>(inventorySlots);
         slots.AddRange(weaponSlots);
         slots.AddRange(shopSlots);

@@ -64,6 +64,15 @@ public class RoomGenerator : MonoBehaviour
         return scale;
     }
 
+    /// <summary>
+    /// Takes back the level and scale of a loaded save.
+    /// </summary>
+    public void SetLevelAndScale(int level, float newScale)
+    {
+        currentLevel = level;
+        scale = newScale;
+    }
+
     public List<RoomData> getRoomData()
     {
         return rooms;

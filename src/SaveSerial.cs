@@ -313,6 +313,7 @@ public class SaveSerial : MonoBehaviour
             {
                 // Clear existing rooms
                 RoomGenerator.Instance.Clear();
+                RoomGenerator.Instance.SetLevelAndScale(saveData.currentLevel, saveData.scale);
 
                 player.GetComponent<PlayerManaStats>().ResetManaStat();
                 player.GetComponent<DefensiveStats>().ResetHealthStats();
@@ -321,15 +322,9 @@ public class SaveSerial : MonoBehaviour
 
                 // Restore player
                 player.transform.position = new Vector2(saveData.PlayerPositionX, saveData.PlayerPositionY);
-                // Max values are set before current values, which lets the current value fit
-                // within its restored maximum.
-                player.GetComponent<DefensiveStats>().SetMaxHeathSave(saveData.PlayerMaxHealth);
-                player.GetComponent<DefensiveStats>().SetHealthSave(saveData.PlayerHealth);
                 xPManager.SetCoins(saveData.PlayerCurrency);
                 xPManager.SetCurrentLevel(saveData.PlayerLevel);
                 xPManager.SetCurrentXp(saveData.PlayerExp);
-                player.GetComponent<PlayerManaStats>().SetMaxManaSave(saveData.PlayerMaxMana);
-                player.GetComponent<PlayerManaStats>().SetManaSave(saveData.PlayerMana);
 
 
 
@@ -451,6 +446,14 @@ public class SaveSerial : MonoBehaviour
 
 
                 }
+
+                // The saved maxima already hold the worn items' share, so they are set after those
+                // items' stats are applied again. Max values are set before current values, which
+                // lets the current value fit within its restored maximum.
+                player.GetComponent<DefensiveStats>().SetMaxHeathSave(saveData.PlayerMaxHealth);
+                player.GetComponent<DefensiveStats>().SetHealthSave(saveData.PlayerHealth);
+                player.GetComponent<PlayerManaStats>().SetMaxManaSave(saveData.PlayerMaxMana);
+                player.GetComponent<PlayerManaStats>().SetManaSave(saveData.PlayerMana);
 
                 Debug.Log("Game loaded successfully!");
                 return true;

@@ -4,7 +4,8 @@ using Xunit;
 
 public class InventoryTests
 {
-    private static (float, float, float, float, float, double, double) Stats()
+    /// <summary>Max health, def, damage buff, max mana, mana regen and the speed and cooldown multipliers.</summary>
+    public static (float, float, float, float, float, double, double) Stats()
     {
         GameObject player = Play.Player;
         return (player.GetComponent<DefensiveStats>().GetMaxHealth(), player.GetComponent<DefensiveStats>().GetDef(),

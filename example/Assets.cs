@@ -26,17 +26,17 @@ public class Assets
 
     public Assets()
     {
-        AbilitySO fireball = Ability("Fireball", 3, 30, AbilitySO.AbilityType.Character, "Hurls a ball of fire.");
-        AbilitySO whirlwind = Ability("Whirlwind", 5, 40, AbilitySO.AbilityType.Weapon, "Spins the weapon round.");
-        AbilitySO frostNova = Ability("Frost Nova", 4, 35, AbilitySO.AbilityType.Character, "Freezes the enemies near.");
-        AbilitySO blink = Ability("Blink", 2, 20, AbilitySO.AbilityType.Character, "Jumps a short way.");
-        Ability("Shield", 6, 25, AbilitySO.AbilityType.Character, "Blocks the next hit.");
+        AbilitySO pulse = Ability("Pulse", 3, 30, AbilitySO.AbilityType.Character, 1.5f, 6, 3);
+        AbilitySO spinSlash = Ability("Spin Slash", 5, 40, AbilitySO.AbilityType.Weapon, 2, 9, 4);
+        AbilitySO shockwave = Ability("Shockwave", 4, 35, AbilitySO.AbilityType.Character, 3, 5, 6);
+        AbilitySO jolt = Ability("Jolt", 2, 20, AbilitySO.AbilityType.Character, 1.5f, 4, 2);
+        Ability("Slam", 6, 25, AbilitySO.AbilityType.Character, 2.5f, 8, 5);
 
         WeaponStats weaponStats = ScriptableObject.CreateInstance<WeaponStats>();
-        weaponStats.shortRanged = WeaponStat(4, 0.6f, 1.5f, 0.2f, 0.6f, 4, blink);
-        weaponStats.mediumRanged = WeaponStat(6, 0.8f, 1, 0.3f, 0.9f, 5, whirlwind);
-        weaponStats.longRanged = WeaponStat(8, 1, 0.7f, 0.45f, 1.3f, 6, frostNova);
-        weaponStats.ranged = WeaponStat(3, 0.5f, 2, 0.15f, 2, 2, fireball);
+        weaponStats.shortRanged = WeaponStat(4, 0.6f, 1.5f, 0.2f, 0.6f, 4, jolt);
+        weaponStats.mediumRanged = WeaponStat(6, 0.8f, 1, 0.3f, 0.9f, 5, spinSlash);
+        weaponStats.longRanged = WeaponStat(8, 1, 0.7f, 0.45f, 1.3f, 6, shockwave);
+        weaponStats.ranged = WeaponStat(3, 0.5f, 2, 0.15f, 2, 2, pulse);
         dagger = Weapon("dagger", "Dagger", Item.WeaponCategory.ShortRange, weaponStats);
         sword = Weapon("sword", "Sword", Item.WeaponCategory.MediumRange, weaponStats);
         spear = Weapon("spear", "Spear", Item.WeaponCategory.LongRange, weaponStats);
@@ -70,14 +70,15 @@ public class Assets
 
     private static AudioClip Clip(string name) => new AudioClip { name = name };
 
-    private AbilitySO Ability(string name, float cooldown, int manaCost, AbilitySO.AbilityType type, string description)
+    /// <summary>Every ability of the pool strikes round the player; its description says how far and how hard.</summary>
+    private AbilitySO Ability(string name, float cooldown, int manaCost, AbilitySO.AbilityType type, float radius, float damage, float knockback)
     {
-        AbilitySO ability = ScriptableObject.CreateInstance<AbilitySO>();
+        AbilitySO ability = ScriptableObject.CreateInstance<AreaDamageAbilitySO>().Set("radius", radius).Set("damage", damage).Set("knockback", knockback);
         ability.name = name;
         ability.cooldown = cooldown;
         ability.manaCost = manaCost;
         ability.abilityType = type;
-        ability.description = description;
+        ability.description = System.FormattableString.Invariant($"Hits every enemy within {radius} cells of you for {damage} damage and knocks it back.");
         ability.sprite = blank;
         abilities.Add(ability);
         return ability;

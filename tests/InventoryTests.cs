@@ -95,7 +95,7 @@ public class InventoryTests
     {
         Host host = Play.Begin();
         host.Run("press Tab");
-        Assert.Contains("tooltip: 6 atk, 0.8 range, 1 atkSpeed, 5 knockback, Whirlwind", host.Run("hover weapon0"));
+        Assert.Contains("tooltip: 6 atk, 0.8 range, 1 atkSpeed, 5 knockback, Spin Slash", host.Run("hover weapon0"));
         InventoryManager.Instance.AddItem(host.assets.glassCannon);
         InventoryManager.Instance.AddItem(host.assets.leatherArmor);
         Assert.Contains("tooltip: -20 hp, +30 atk%", host.Run("hover inventory0"));

@@ -97,8 +97,15 @@ public class PlayerTests
         host.Run("click Take");
         AbilitySO ability = (AbilitySO)Play.Player.GetComponent<AbilityUse>().Get("ability");
         PlayerManaStats mana = Play.Player.GetComponent<PlayerManaStats>();
+        DefensiveStats enemy = Play.Enemies.Select(other => other.GetComponent<DefensiveStats>()).First(other => other.GetHealth() == other.GetMaxHealth());
+        for (int i = 0; i < 100 && Vector2.Distance(enemy.transform.position, Play.Player.transform.position) > (float)ability.Get("radius") - 0.3f; i++)
+        {
+            Play.Step(host, enemy.transform.position, 3);
+        }
+        float health = enemy.GetHealth();
 
         host.Run("press Mouse1");
+        Assert.Equal(health - (float)ability.Get("damage"), enemy.GetHealth());
         Assert.Equal(100 - ability.manaCost, mana.GetMana(), 0.1);
         host.Run("press Mouse1");
         Assert.True(mana.GetMana() > 100 - ability.manaCost);

@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
 /// <summary>
@@ -291,6 +292,21 @@ public class Host
         text.AppendLine($"player: at {player.transform.position} facing {facing}{(player.GetComponent<MovementScript>().IsDoging() ? " dodging" : "")}"
             + $" | hp {Number(health.GetHealth())}/{Number(health.GetMaxHealth())} def {Number(health.GetDef())} | mana {Number(mana.GetMana())}/{Number(mana.GetMaxMana())}"
             + $" | level {XPManager.Instance.GetCurrentLevel()} xp {Number(XPManager.Instance.GetCurrentXp())} | coins {XPManager.Instance.GetCoins()}");
+        if (GameObject.Find("HUD") != null)
+        {
+            string Fill(string bar) => Number(GameObject.Find(bar).GetComponent<Image>().fillAmount);
+            List<string> hud = new List<string> { $"health {Fill("HealthBar")}, mana {Fill("ManaBar")}, xp {Fill("XPBar")}" };
+            if (GameObject.Find("PlayerStats") != null)
+            {
+                hud.Add(string.Join(", ", GameObject.Find("PlayerStats").GetComponentsInChildren<GetStats>().Select(stat => stat.name + " " + stat.GetComponent<TextMeshProUGUI>().text)));
+            }
+            hud.Add(GameObject.Find("Coins").GetComponent<TextMeshProUGUI>().text);
+            text.AppendLine("hud: " + string.Join(" | ", hud));
+        }
+        if (GameObject.Find("LevelUp") != null)
+        {
+            text.AppendLine($"offer: {GameObject.Find("AbilityName").GetComponent<TextMeshProUGUI>().text}: {GameObject.Find("Description").GetComponent<TextMeshProUGUI>().text}");
+        }
         if (weapon.weaponItem != null)
         {
             text.AppendLine($"weapon: {weapon.weaponItem.name}, {Number((float)weapon.Get("attackDamage"))} atk, {Number((float)weapon.Get("attackRange"))} range");
@@ -301,7 +317,11 @@ public class Host
             if (roomScript != null && roomScript.GetRoomIndex() < RoomGenerator.Instance.rooms.Count)
             {
                 RoomData room = RoomGenerator.Instance.rooms[roomScript.GetRoomIndex()];
-                text.AppendLine($"room: {room.index} {room.roomType}{(room.isCleared ? " cleared" : "")}{(room.minimapRoom.gameObject.activeSelf ? ", on the minimap" : "")}");
+                // The walls tilemap holds only the tiles that shut doors, so any tile in the room's area is one.
+                Tilemap walls = GameObject.Find("Walls").GetComponent<Tilemap>();
+                Vector3Int size = RoomGenerator.Instance.GetRoomArea().size;
+                bool shut = Enumerable.Range(0, size.x * size.y).Any(cell => walls.HasTile(new Vector3Int(room.lin * RoomGenerator.Instance.GetConstLin() + cell % size.x, room.col * RoomGenerator.Instance.GetConstCol() + cell / size.x)));
+                text.AppendLine($"room: {room.index} {room.roomType}{(room.isCleared ? " cleared" : "")}{(room.minimapRoom.gameObject.activeSelf ? ", on the minimap" : "")}, doors {(shut ? "shut" : "open")}");
             }
         }
         List<string> near = new List<string>();

@@ -86,6 +86,12 @@ public class DefensiveStats : MonoBehaviour
     {
         float result;
 
+        // Destroy waits for the end of the frame, so a second lethal hit before then is ignored.
+        if (health <= 0)
+        {
+            return;
+        }
+
         if (!heal)
         {
             result = valTaken - def;
@@ -97,9 +103,10 @@ public class DefensiveStats : MonoBehaviour
         }
 
         // A heal is negative damage, so health minus result can exceed the cap and is clamped. The
-        // death event fires before Destroy so listeners get xp and coins.
+        // death event fires once, before Destroy, so listeners get xp and coins.
         if (health - result <= 0)
         {
+            health = 0;
             OnDeathStatus?.Invoke(this, new OnDeathStatusEventArgs
             {
                 xp = xpOnDeath,

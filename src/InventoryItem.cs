@@ -80,7 +80,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             transform.position = eventData.position;
             if (EventSystem.current.IsPointerOverGameObject() && Input.GetKeyDown(KeyCode.D))
             {
-                Destroy(item);
+                Destroy(gameObject);
             }
         }
     }
@@ -110,9 +110,18 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         }
 
         // The trash slot's first child is destroyed: this item if the trash was empty, otherwise
-        // the one thrown earlier. Shop items skip this.
+        // the one thrown earlier. Shop items skip this. Worn armor or an artifact takes its stats off.
         if (parentAfterSlot.itemType == Item.ItemType.Trash && parentBeforeSlot.itemType != Item.ItemType.Shop)
         {
+            if (parentBeforeSlot.itemType == Item.ItemType.Artifact)
+            {
+                InventoryManager.Instance.SetArtifactStats(item, -1);
+            }
+
+            if (parentBeforeSlot.itemType == Item.ItemType.Armor)
+            {
+                InventoryManager.Instance.SetArmorStats(item, -1);
+            }
             transform.SetParent(parentAfterDrag);
             Destroy(parentAfterSlot.transform.GetChild(0).gameObject);
         }
@@ -190,11 +199,28 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
                     }
                     else
                     {
-                        if (isShop)
+                        // The displaced item does not fit the origin slot, so nothing moves or is
+                        // bought: this item goes back, and the stats put on or taken off above are undone.
+                        if (parentAfterSlot.itemType == Item.ItemType.Artifact)
                         {
-                            XPManager.Instance.AddCoins(-cost);
+                            InventoryManager.Instance.SetArtifactStats(item, -1);
                         }
-                        transform.SetParent(parentAfterDrag);
+
+                        if (parentBeforeSlot.itemType == Item.ItemType.Artifact)
+                        {
+                            InventoryManager.Instance.SetArtifactStats(item, 1);
+                        }
+
+                        if (parentAfterSlot.itemType == Item.ItemType.Armor)
+                        {
+                            InventoryManager.Instance.SetArmorStats(item, -1);
+                        }
+
+                        if (parentBeforeSlot.itemType == Item.ItemType.Armor)
+                        {
+                            InventoryManager.Instance.SetArmorStats(item, 1);
+                        }
+                        transform.SetParent(parentBeforeDrag);
                     }
                 }
             }

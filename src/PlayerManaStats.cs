@@ -68,6 +68,10 @@ public class PlayerManaStats : MonoBehaviour
             if (mana != maxMana)
             {
                 mana += manaRegenInPercentage;
+                if (mana > maxMana)
+                {
+                    mana = maxMana;
+                }
                 OnManaChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }

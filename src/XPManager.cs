@@ -48,11 +48,15 @@ public class XPManager : MonoBehaviour
             Debug.Log("XPPP");
             xpLevel %= experienceThreshold[currentLevel];
             currentLevel++;
-            AbilityChoice();
-            InventoryUI.SetActive(false);
-            LevelUpUI.SetActive(true);
-            // Pauses the game until ChangeAbility or Ignore resets timeScale.
-            Time.timeScale = 0f;
+            // Each offer takes its ability out of the pool; once the pool is empty nothing is offered.
+            if (abilityList.Count > 0)
+            {
+                AbilityChoice();
+                InventoryUI.SetActive(false);
+                LevelUpUI.SetActive(true);
+                // Pauses the game until ChangeAbility or Ignore resets timeScale.
+                Time.timeScale = 0f;
+            }
             audioManager.PlaySFX(audioManager.playerLevelUpSound);
         }
 

@@ -68,7 +68,7 @@ public class InventoryTests
     }
 
     [Fact]
-    public void AWrongSlotSendsTheItemBackASwapMovesBothArmorsStatsAndTheTrashDestroys()
+    public void AnItemGoesBackFromAWrongSlotOrASwapThatDoesNotFitASwapMovesStatsAndTheTrashTakesWornStatsOff()
     {
         Host host = Play.Begin();
         host.Run("press Tab");
@@ -88,6 +88,15 @@ public class InventoryTests
         host.Run("drag inventory1 trash");
         Assert.Null(InventoryManager.Instance.GetInventorySlotsItem()[1]);
         Assert.Equal(0, GameObject.Find("trash").transform.childCount);
+
+        InventoryManager.Instance.AddItem(host.assets.glassCannon);
+        host.Run("drag armour inventory0");
+        Assert.Equal(("Leather Armor", "Glass Cannon"), (InventoryManager.Instance.GetArmourSlotItem().name, InventoryManager.Instance.GetInventorySlotsItem()[0].name));
+        Assert.Equal(1, GameObject.Find("inventory0").transform.childCount);
+        Assert.Equal((100 + leather.maxHealth, leather.def), (Play.Health.GetMaxHealth(), Play.Health.GetDef()));
+        host.Run("drag armour trash");
+        Assert.Null(InventoryManager.Instance.GetArmourSlotItem());
+        Assert.Equal((100f, 0f), (Play.Health.GetMaxHealth(), Play.Health.GetDef()));
     }
 
     [Fact]

@@ -90,6 +90,25 @@ public class PlayerTests
     }
 
     [Fact]
+    public void OnceAnEarlierSaveLetsThePoolRunDryALevelUpOffersNothingAndPlayGoesOn()
+    {
+        Host host = Play.Begin();
+        host.Run("press KeypadDivide");
+        for (int i = 0; i < 5; i++)
+        {
+            host.Run(i == 3 ? "press KeypadMultiply" : "look");
+            XPManager.Instance.AddXp(180);
+            host.Run("click Ignore");
+        }
+        Assert.Empty((System.Collections.Generic.List<AbilitySO>)XPManager.Instance.Get("abilityList"));
+
+        XPManager.Instance.AddXp(180);
+        Assert.Equal((3, 1f), (XPManager.Instance.GetCurrentLevel(), Time.timeScale));
+        Assert.DoesNotContain("offer:", host.Run("look"));
+        Assert.Equal(1f, GameObject.Find("XPBar").GetComponent<Image>().fillAmount);
+    }
+
+    [Fact]
     public void TheAbilitySpendsManaAndWaitsForItsCooldownWhileManaRegenerates()
     {
         Host host = Play.Begin();

@@ -87,8 +87,8 @@ public class SaveSerial : MonoBehaviour
     void Awake()
     {
         audioManager = GameObject.FindGameObjectWithTag("Audio").GetComponent<AudioManager>();
-        // A duplicate from a reloaded scene destroys itself, so the first instance keeps handling
-        // keys and autoload.
+        // A duplicate from a reloaded scene hands its scene's AudioManager on and destroys itself,
+        // so the first instance keeps handling keys and autoload.
         if (Instance == null)
         {
             Instance = this;
@@ -96,6 +96,7 @@ public class SaveSerial : MonoBehaviour
         }
         else
         {
+            Instance.audioManager = audioManager;
             Destroy(gameObject);
         }
     }

@@ -47,6 +47,20 @@ public class SaveTests
     }
 
     [Fact]
+    public void AfterTheMainMenuANewGameSavesWithTheNewScenesSound()
+    {
+        Host host = Play.Begin();
+        host.Run("press Escape");
+        host.Run("click MainMenu");
+        host.Run("click Play");
+        host.Run("click Weapon 1");
+        host.Run("click Start");
+        host.Run("press KeypadDivide");
+        AudioManager audio = GameObject.FindGameObjectWithTag("Audio").GetComponent<AudioManager>();
+        Assert.Equal(host.assets.load, ((AudioSource)audio.Get("sfxSource")).playedClips.Last());
+    }
+
+    [Fact]
     public void ABrokenSaveCountsAsNone()
     {
         Host host = Play.Begin();

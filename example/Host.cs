@@ -277,7 +277,7 @@ public class Host
             text.AppendLine($"dungeon: level {RoomGenerator.Instance.GetCurrentLevel()}, scale {Number(RoomGenerator.Instance.GetScale())}");
             foreach (RoomData room in RoomGenerator.Instance.rooms)
             {
-                text.AppendLine($"  room {room.index} {room.roomType} at ({room.lin}, {room.col}) dist {room.spawnDist} doors {string.Join(",", room.d)}{(room.isCleared ? " cleared" : "")}");
+                text.AppendLine($"  room {room.index} {room.roomType} at ({room.lin}, {room.col}) dist {room.spawnDist} doors {string.Join(",", room.connections)}{(room.isCleared ? " cleared" : "")}");
             }
         }
         return text.ToString();

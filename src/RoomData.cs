@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class RoomData
 {
     public RoomType roomType;
-    public List<Room> d = new List<Room>();
+    public List<Room> connections = new List<Room>();
     public int index;
     public int spawnDist;
     public int lin;

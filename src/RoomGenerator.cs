@@ -136,8 +136,8 @@ public class RoomGenerator : MonoBehaviour
                 continue;
             }
             RoomData newRoom = new RoomData { roomType = RoomType.Regular, index = rooms.Count, spawnDist = from.spawnDist + 1, lin = lin, col = col };
-            from.d.Add(side);
-            newRoom.d.Add(side == Room.Up ? Room.Down : side == Room.Down ? Room.Up : side == Room.Left ? Room.Right : Room.Left);
+            from.connections.Add(side);
+            newRoom.connections.Add(side == Room.Up ? Room.Down : side == Room.Down ? Room.Up : side == Room.Left ? Room.Right : Room.Left);
             rooms.Add(newRoom);
         }
 
@@ -226,10 +226,10 @@ public class RoomGenerator : MonoBehaviour
         int height = roomArea.size.y;
         bool middleX = x == width / 2 - 1 || x == width / 2;
         bool middleY = y == height / 2 - 1 || y == height / 2;
-        return (room.d.Contains(Room.Down) && y == 0 && middleX)
-            || (room.d.Contains(Room.Up) && y == height - 1 && middleX)
-            || (room.d.Contains(Room.Left) && x == 0 && middleY)
-            || (room.d.Contains(Room.Right) && x == width - 1 && middleY);
+        return (room.connections.Contains(Room.Down) && y == 0 && middleX)
+            || (room.connections.Contains(Room.Up) && y == height - 1 && middleX)
+            || (room.connections.Contains(Room.Left) && x == 0 && middleY)
+            || (room.connections.Contains(Room.Right) && x == width - 1 && middleY);
     }
 
     private Vector3Int Corner(RoomData room)

@@ -60,7 +60,7 @@ public class SaveableRoomData
 {
     public RoomType roomType;
     /// <summary>
-    /// Copied from RoomData.d and written back to it on load.
+    /// Copied from RoomData.connections and written back to it on load.
     /// </summary>
     public List<Room> connections = new List<Room>();
     public int index;
@@ -269,7 +269,7 @@ public class SaveSerial : MonoBehaviour
             SaveableRoomData saveableRoom = new SaveableRoomData
             {
                 roomType = room.roomType,
-                connections = new List<Room>(room.d),
+                connections = new List<Room>(room.connections),
                 index = room.index,
                 spawnDist = room.spawnDist,
                 lin = room.lin,
@@ -336,7 +336,7 @@ public class SaveSerial : MonoBehaviour
                     RoomData room = new RoomData
                     {
                         roomType = saveableRoom.roomType,
-                        d = new List<Room>(saveableRoom.connections),
+                        connections = new List<Room>(saveableRoom.connections),
                         index = saveableRoom.index,
                         spawnDist = saveableRoom.spawnDist,
                         lin = saveableRoom.lin,

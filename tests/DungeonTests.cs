@@ -23,10 +23,10 @@ public class DungeonTests
         Assert.Equal(rooms.Max(room => room.spawnDist), Play.Room(RoomType.Boss).spawnDist);
         foreach (RoomData room in rooms)
         {
-            foreach (Room side in room.d)
+            foreach (Room side in room.connections)
             {
                 Room back = side == Room.Up ? Room.Down : side == Room.Down ? Room.Up : side == Room.Left ? Room.Right : Room.Left;
-                RoomData other = rooms.Single(next => next.d.Contains(back) && next.lin - room.lin == (side == Room.Right ? 1 : side == Room.Left ? -1 : 0)
+                RoomData other = rooms.Single(next => next.connections.Contains(back) && next.lin - room.lin == (side == Room.Right ? 1 : side == Room.Left ? -1 : 0)
                     && next.col - room.col == (side == Room.Up ? 1 : side == Room.Down ? -1 : 0));
                 Assert.Equal(1, System.Math.Abs(other.spawnDist - room.spawnDist));
                 Assert.False(RoomTiles.HasTile(Gap(room, side)));
@@ -44,18 +44,18 @@ public class DungeonTests
         Play.GoTo(host, room);
         Assert.InRange(Play.Enemies.Count, 5, 9);
         Assert.True(room.minimapRoom.gameObject.activeSelf);
-        Assert.True(Walls.HasTile(Gap(room, room.d[0])));
+        Assert.True(Walls.HasTile(Gap(room, room.connections[0])));
 
         int count = Play.Enemies.Count;
         while (Play.Enemies.Count > 0)
         {
             Assert.False(room.isCleared);
-            Assert.True(Walls.HasTile(Gap(room, room.d[0])));
+            Assert.True(Walls.HasTile(Gap(room, room.connections[0])));
             Assert.Empty(Play.WorldItems);
             Play.Fight(host);
         }
         Play.Clear(host, room);
-        Assert.False(Walls.HasTile(Gap(room, room.d[0])));
+        Assert.False(Walls.HasTile(Gap(room, room.connections[0])));
         Assert.Equal(5 * count, XPManager.Instance.GetCoins());
         WorldItem medkit = Play.WorldItems.Single();
         Assert.Equal(host.assets.medkit, medkit.Get("item"));

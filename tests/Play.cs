@@ -52,7 +52,7 @@ public static class Play
         while (queue.Count > 0)
         {
             RoomData room = queue.Dequeue();
-            foreach (Room side in room.d)
+            foreach (Room side in room.connections)
             {
                 int lin = room.lin + (side == global::Room.Right ? 1 : side == global::Room.Left ? -1 : 0);
                 int col = room.col + (side == global::Room.Up ? 1 : side == global::Room.Down ? -1 : 0);

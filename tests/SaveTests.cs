@@ -25,7 +25,7 @@ public class SaveTests
         Assert.Equal(100, Play.Player.GetComponent<PlayerManaStats>().GetMana());
     }
 
-    private static string Layout => string.Join("; ", Play.Rooms.Select(room => $"{room.index} {room.roomType} {room.lin},{room.col} {string.Join(",", room.d)} {room.isCleared}"));
+    private static string Layout => string.Join("; ", Play.Rooms.Select(room => $"{room.index} {room.roomType} {room.lin},{room.col} {string.Join(",", room.connections)} {room.isCleared}"));
 
     [Fact]
     public void AGameStartedWithASaveLoadsThePlayerAndTheRooms()

@@ -17,7 +17,7 @@ public class GameStateManager : MonoBehaviour
         GameOver
     }
     
-    private DefensiveStats component;
+    private DefensiveStats playerDefensiveStats;
     
     [SerializeField] private GameObject gameOverUI;
     [SerializeField] private GameObject LevelUpUI;
@@ -38,8 +38,8 @@ public class GameStateManager : MonoBehaviour
     private void Start()
     {
         InventoryUI.Instance.OnInventoryOpened += InventoryUI_OnInventoryOpened;
-        component = player.GetComponent<DefensiveStats>();
-        component.OnDeathStatus += Player_OnDeathStatus;
+        playerDefensiveStats = player.GetComponent<DefensiveStats>();
+        playerDefensiveStats.OnDeathStatus += Player_OnDeathStatus;
         BeginGame.Instance.OnGameStarted += BeginGame_OnGameStarted;
         // The inventory stays hidden until BeginGame raises OnGameStarted.
         Hide(inventoryUI);

@@ -69,11 +69,11 @@ public class SpawnInRoom : MonoBehaviour
         {
             // Subscribes again on every call, so calling this twice without rebuilding the rooms
             // makes each room event run the spawn logic twice.
-            roomScript.OnRoomChanged += roomPoint_OnRoomChanged;
+            roomScript.OnRoomChanged += roomScript_OnRoomChanged;
         }
     }
 
-    private void roomPoint_OnRoomChanged(object sender, RoomScript.OnRoomChangedEventArgs e)
+    private void roomScript_OnRoomChanged(object sender, RoomScript.OnRoomChangedEventArgs e)
     {
         // Recorded on every enter and exit, and used later by ClearRoom, so the enemy death count
         // is credited to the room last entered or left.
@@ -177,8 +177,8 @@ public class SpawnInRoom : MonoBehaviour
     {
         // Centre of the room in world units, taken straight from the room's grid coordinates
         // without going through CellToWorld.
-        Vector3 randomRoomPosition = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
-        GameObject shopKeeperInstance = Instantiate(shopKeeper, randomRoomPosition, Quaternion.identity);
+        Vector3 roomCentre = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
+        GameObject shopKeeperInstance = Instantiate(shopKeeper, roomCentre, Quaternion.identity);
         shopKeeperInstance.transform.SetParent(spawns.transform, false);
 
         // Fills shop slots 0, 1 and 2. All three get the same randomPrice, rolled from 100 to 139
@@ -237,9 +237,9 @@ public class SpawnInRoom : MonoBehaviour
         enemyNumber = 1;
 
 
-        Vector3 randomRoomPosition = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
+        Vector3 roomCentre = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
 
-        GameObject bossInstance = Instantiate(boss, randomRoomPosition, Quaternion.identity);
+        GameObject bossInstance = Instantiate(boss, roomCentre, Quaternion.identity);
         BossScript es = bossInstance.GetComponent<BossScript>();
 
         float Health = es.GetHealth() * scale;
@@ -276,17 +276,17 @@ public class SpawnInRoom : MonoBehaviour
         // Removes every wall tile on the map, not only the tiles of this room.
         wallsMap.ClearAllTiles();
 
-        Vector3 randomRoomPosition;
+        Vector3 roomCentre;
 
         if (rooms[index].roomType == RoomType.Boss)
         {
             audioManager.PlaySFX(audioManager.bossDed);
             audioManager.BackgroundMusic();
             Debug.Log("BOSS DED");
-            randomRoomPosition = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
+            roomCentre = new Vector3((rooms[index].lin * constLin) + roomArea.size.x / 2f, (rooms[index].col * constCol) + roomArea.size.y / 2f);
             // Clearing a boss room places an exit portal at the room centre. Every other room
             // drops a medkit at a free cell instead.
-            GameObject portalInstance = Instantiate(portal, randomRoomPosition, Quaternion.identity);
+            GameObject portalInstance = Instantiate(portal, roomCentre, Quaternion.identity);
             portalInstance.transform.SetParent(spawns.transform, false);
         }
         else

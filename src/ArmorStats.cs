@@ -31,7 +31,7 @@ public class ArmorStats : ScriptableObject
     /// Each roll is divided by 10, so 57 gives 5.7. The item parameter is not used. This changes the
     /// asset's stored field, so the result is shared by everything that uses the asset.
     /// </summary>
-    public ArmorStats.ArmorStat SetArmorStat(Item item, int randomHealth, int randomDef, int randomMovement)
+    public ArmorStat SetArmorStat(Item item, int randomHealth, int randomDef, int randomMovement)
     {
         armorStat.maxHealth = randomHealth / 10f;
         armorStat.def = randomDef / 10f;

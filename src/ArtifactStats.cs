@@ -101,8 +101,7 @@ public class ArtifactStats : ScriptableObject
     public ArtifactStat GetArtifactStat(Item.ArtifactCategory category)
     {
 
-        ArtifactStat stats;
-        stats = (category switch
+        ArtifactStat stats = category switch
         {
             Item.ArtifactCategory.GlassCannon => glassCannnon,
             Item.ArtifactCategory.ManaGOD => manaGOD,
@@ -112,7 +111,7 @@ public class ArtifactStats : ScriptableObject
             Item.ArtifactCategory.SittingDuck => sittingDuck,
             Item.ArtifactCategory.Tank => tank,
             _ => empty,
-        });
+        };
         // The tooltip is regenerated on every lookup, so edits to the stats in the asset show up
         // without a separate refresh.
         stats.tooltip = stats.SetTooltip();

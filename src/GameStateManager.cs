@@ -99,7 +99,7 @@ public class GameStateManager : MonoBehaviour
     {
         TogglePauseGame();
         // The menu's visibility follows the flag just flipped.
-        pauseMenu.SetActive((isGamePaused));
+        pauseMenu.SetActive(isGamePaused);
     }
 
     public void TogglePauseGame()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Shows one player stat, picked by the stat field, as an icon and a value.
@@ -35,32 +34,32 @@ public class GetStats : MonoBehaviour
         switch (stat)
         {
             case Stat.maxHealth:
-                symbol.GetComponent<Image>().sprite = statSymbols[0];
+                symbol.sprite = statSymbols[0];
                 symbolValue.text = player.GetComponent<DefensiveStats>().GetMaxHealth().ToString();
                 break;
             case Stat.def:
-                symbol.GetComponent<Image>().sprite = statSymbols[1];
+                symbol.sprite = statSymbols[1];
                 symbolValue.text = player.GetComponent<DefensiveStats>().GetDef().ToString();
                 break;
             case Stat.attack:
-                symbol.GetComponent<Image>().sprite = statSymbols[2];
+                symbol.sprite = statSymbols[2];
                 symbolValue.text = player.GetComponent<OffensiveStats>().GetAttack().ToString();
                 break;
             case Stat.atttackSpeed:
-                symbol.GetComponent<Image>().sprite = statSymbols[3];
+                symbol.sprite = statSymbols[3];
                 symbolValue.text = player.GetComponent<OffensiveStats>().GetAttackSpeed().ToString();
                 break;
             case Stat.damageBuff:
-                symbol.GetComponent<Image>().sprite = statSymbols[4];
+                symbol.sprite = statSymbols[4];
                 // Raw value with a percent sign appended, so 15 shows as "15%".
                 symbolValue.text = player.GetComponent<OffensiveStats>().GetDamageBuff().ToString() + "%";
                 break;
             case Stat.maxMana:
-                symbol.GetComponent<Image>().sprite = statSymbols[5];
+                symbol.sprite = statSymbols[5];
                 symbolValue.text = player.GetComponent<PlayerManaStats>().GetMaxMana().ToString();
                 break;
             case Stat.manaRegen:
-                symbol.GetComponent<Image>().sprite = statSymbols[6];
+                symbol.sprite = statSymbols[6];
                 symbolValue.text = player.GetComponent<PlayerManaStats>().GetManaRegen().ToString() + "%";
                 break;
         }

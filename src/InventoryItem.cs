@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Draggable item icon. It moves between slots, buys from a shop slot, goes into the trash, and
@@ -128,7 +127,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
         // Read before any reparenting below. Zero means a free slot; otherwise the items swap.
         int childCount = parentAfterDrag.childCount;
-        if (isBuyable && isValid(this.item, parentAfterDrag))
+        if (isBuyable && isValid(item, parentAfterDrag))
         {
             {
                 // Entering an artifact or armor slot adds the item's stats, and leaving one

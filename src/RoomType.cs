@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.Tilemaps;
-
 /// <summary>
 /// Underlying values follow declaration order, so reordering changes stored or serialized numbers.
 /// </summary>

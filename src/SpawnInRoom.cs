@@ -153,13 +153,9 @@ public class SpawnInRoom : MonoBehaviour
             EnemyScript es = enemyInstance.GetComponent<EnemyScript>();
             // Health and both damage bounds are multiplied by the generator scale, for example 10
             // health at scale 1.5 becomes 15.
-            float Health = es.GetHealth() * scale;
+            es.SetHealth(es.GetHealth() * scale);
 
-            es.SetHealth(Health);
-
-            float LowerV = es.GetDamageLower() * scale;
-            float UpperV = es.GetDamageUpper() * scale;
-            es.SetDamage(LowerV, UpperV);
+            es.SetDamage(es.GetDamageLower() * scale, es.GetDamageUpper() * scale);
 
             // With worldPositionStays set to false, the world position becomes pos offset by the
             // spawns transform.
@@ -242,13 +238,9 @@ public class SpawnInRoom : MonoBehaviour
         GameObject bossInstance = Instantiate(boss, roomCentre, Quaternion.identity);
         BossScript es = bossInstance.GetComponent<BossScript>();
 
-        float Health = es.GetHealth() * scale;
+        es.SetHealth(es.GetHealth() * scale);
 
-        es.SetHealth(Health);
-
-        float LowerV = es.GetDamageLower() * scale;
-        float UpperV = es.GetDamageUpper() * scale;
-        es.SetDamage(LowerV, UpperV);
+        es.SetDamage(es.GetDamageLower() * scale, es.GetDamageUpper() * scale);
 
         bossInstance.transform.SetParent(spawns.transform, false);
 

@@ -55,15 +55,14 @@ public class WeaponStats : ScriptableObject
     /// </summary>
     public WeaponStat GetWeaponStat(Item.WeaponCategory category)
     {
-        WeaponStat stats;
-        stats = (category switch
+        WeaponStat stats = category switch
         {
                 Item.WeaponCategory.ShortRange => shortRanged,
                 Item.WeaponCategory.MediumRange => mediumRanged,
                 Item.WeaponCategory.LongRange => longRanged,
                 Item.WeaponCategory.Ranged => ranged,
                 _ => shortRanged
-            });
+            };
         stats.tooltip = stats.SetToolTip();
         return stats;
     }

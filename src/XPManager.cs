@@ -145,7 +145,7 @@ public class XPManager : MonoBehaviour
     void AbilityChoice()
     {
         index=random;
-        abilitySprite.GetComponent<UnityEngine.UI.Image>().sprite=abilityList[index].sprite;
+        abilitySprite.sprite=abilityList[index].sprite;
         abilityName.text=abilityList[index].name;
         description.text=abilityList[index].description;
     }

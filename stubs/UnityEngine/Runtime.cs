@@ -105,14 +105,3 @@ namespace UnityEngine
         public string menuName { get; set; }
     }
 }
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-        }
-    }
-}

@@ -36,8 +36,8 @@ public class ShopKeeper : MonoBehaviour
     { 
         if((isInside) && (Input.GetKeyDown(KeyCode.T)))
         {
-            // Always pushes exactly three slots, matching the array size set in Awake.
-            for (int i = 0; i <= 2; i++)
+            // Pushes every slot of the array set in Awake.
+            for (int i = 0; i < shopItems.Length; i++)
             {
                 InventoryManager.Instance.SetShopItem(i,itemPrice,shopItems[i]);
             }
